@@ -120,7 +120,7 @@ public class Button : PrilalioGUI{
 		//comprobamos si se a dadoa l boton.
 		if (GUI.Button(new Rect (_X_Screen_pos,_Y_Screen_pos,_pixelsScreenGUIelementWidth, _pixelsScreenGUIelementHeight), string.Empty, _guiStyle)){
 			//Controlamos que sea un boton pulsado
-			if(!btn_pressed && _drawState == DRAW_STATE.OPERATIVE)
+			if(!btn_pressed && _drawState == DRAW_STATE.VISIBLE)
 			{
 				myFunction(); //Llamamos a una funcion
 				btn_pressed = true;

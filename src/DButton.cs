@@ -76,7 +76,7 @@ public class DButton : PrilalioGUI{
 		//comprobamos si se ha dado a l boton.
 		if (GUI.Button(new Rect (_X_Screen_pos,_Y_Screen_pos,_pixelsScreenGUIelementWidth, _pixelsScreenGUIelementHeight), _btnText)){
 			//Controlamos que sea un boton pulsado
-			if(!btn_pressed && _drawState == DRAW_STATE.OPERATIVE)
+			if(!btn_pressed && _drawState == DRAW_STATE.VISIBLE)
 			{
 				myFunction(); //Llamamos a una funcion
 				btn_pressed = true;

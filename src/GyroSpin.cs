@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// interface
-public enum gyro_mode {NONE, COMPASS, GYROSCOPE, ACCELEROMETER};
-
 public class GyroSpin : MonoBehaviour {
 
 	public delegate void _delegate();
@@ -98,7 +95,10 @@ public class GyroSpin : MonoBehaviour {
 			}
 			return false;
 		case gyro_mode.ACCELEROMETER:
-			// Accelerometer is never selected here, so findBestMode falls through to NONE.
+			if (support_accelerometer) {
+				this.mode = mode;
+				return true;
+			}
 			return false;
 		// Any other value, NONE included, always succeeds.
 		default:

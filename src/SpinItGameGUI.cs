@@ -511,6 +511,7 @@ public class SpinItGameGUI : GUIbasics {
 
 		/** INTRO ***************/
 		INTRO_State_elements_list.Add(pan_invisible);
+		INTRO_State_elements_list.Add(btn_next_intro);
 		
 		/** IDLE ****************/
 		IDLE_State_elements_list.AddRange(new Button[] {btn_spinme, btn_go_settings, btn_go_home, btn_cards});
@@ -919,7 +920,7 @@ public class SpinItGameGUI : GUIbasics {
 				preLoadTexturesNextState(); 
 			}
 		} else {
-			if(_stateDrawing == DrawingState.NORMAL) {
+			if(_stateDrawing == DrawingState.ON_ENTER) {
 				showActualState(_state);
 			}
 		}
