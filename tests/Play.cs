@@ -37,7 +37,7 @@ public static class Play
 	{
 		for (int i = 0; i < 300 && !Shows (label); i++) Host.Frame ();
 		GUICall call = Drawn (label);
-		Assert.True (call != null, label + " is not drawn");
+		Assert.True (call != null, label + " is not drawn in " + State + ": " + string.Join (", ", Host.GuiCalls.Select (c => c.label)));
 		Host.Click (call.rect.x + call.rect.width / 2, call.rect.y + call.rect.height / 2);
 		Host.Wait (settle);
 	}
@@ -58,10 +58,11 @@ public static class Play
 		return string.Join (" ", text.Split (new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
 	}
 
-	/// <summary>From the menu to idle: Play, then Next.</summary>
+	/// <summary>From the menu to idle: Play, then Next once the intro speaks.</summary>
 	public static void ToIdle ()
 	{
-		Tap ("GUI/EN/MENU/btn_play_def", 1);
+		Tap ("GUI/EN/MENU/btn_play_def");
+		Until (() => Doll.isBonePlaying () && !Doll.idle);
 		Tap ("GUI/General/btn_next_def");
 		Until (() => State == State.IDLE && Shows ("GUI/General/btn_cards_def"));
 	}

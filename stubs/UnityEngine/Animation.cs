@@ -39,6 +39,12 @@ namespace UnityEngine
 
 		public int GetClipCount () { return states.Count; }
 
+		public bool IsPlaying (string name)
+		{
+			AnimationState state = State (name);
+			return state != null && state.playing;
+		}
+
 		public AnimationClip GetClip (string name)
 		{
 			AnimationState state = State (name);
