@@ -122,7 +122,7 @@ public static class Scenes
 	private static void Gyro ()
 	{
 		GyroSpin spin = new GameObject ("GyroSpin").AddComponent<GyroSpin> ();
-		GameObject gyro = new GameObject ("Gyro");
+		GameObject gyro = Shape ("Gyro", null, "phone");
 		Gyro_scene scene = gyro.AddComponent<Gyro_scene> ();
 		gyro.AddComponent<AudioSource> ();
 		scene.gyro = spin;
