@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		private static void Awake (MonoBehaviour behaviour)
 		{
-			behaviour.awoken = true;
 			Call (behaviour, "Awake");
 		}
 

@@ -201,7 +201,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken;
 		internal bool started;
 
 		/// <summary>Runs the iterator to its first yield at once.</summary>
