@@ -62,13 +62,8 @@ namespace UnityEngine
 		{
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour == null) return;
-			if (running) Awake (behaviour);
+			if (running) Call (behaviour, "Awake");
 			else pendingAwake.Add (behaviour);
-		}
-
-		private static void Awake (MonoBehaviour behaviour)
-		{
-			Call (behaviour, "Awake");
 		}
 
 		private static void Call (MonoBehaviour behaviour, string method)
@@ -130,7 +125,7 @@ namespace UnityEngine
 			while (pendingAwake.Count > 0) {
 				MonoBehaviour next = pendingAwake [0];
 				pendingAwake.RemoveAt (0);
-				Awake (next);
+				Call (next, "Awake");
 			}
 			FrameCount++;
 			Time.time += Time.deltaTime;
