@@ -165,8 +165,10 @@ namespace UnityEngine
 				asset = new Texture2D (BigEndian (png, 16), BigEndian (png, 20)) { name = path };
 			} else if (File.Exists (file + ".wav")) {
 				asset = ReadWav (File.ReadAllBytes (file + ".wav"), name);
-			} else if (File.Exists (file + ".xml") || File.Exists (file + ".txt")) {
-				asset = new TextAsset { name = name, text = File.ReadAllText (File.Exists (file + ".xml") ? file + ".xml" : file + ".txt") };
+			} else if (File.Exists (file + ".xml")) {
+				asset = new TextAsset { name = name, text = File.ReadAllText (file + ".xml") };
+			} else if (File.Exists (file + ".txt")) {
+				asset = new TextAsset { name = name, text = File.ReadAllText (file + ".txt") };
 			} else {
 				return null;
 			}

@@ -78,13 +78,15 @@ namespace UnityEngine
 			}
 		}
 
+		private static readonly Dictionary<(Type, string), MethodInfo> lifecycle = new Dictionary<(Type, string), MethodInfo> ();
+
+		/// <summary>Looked up once a type and method, then kept.</summary>
 		private static MethodInfo Find (Type type, string method)
 		{
-			for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
-				MethodInfo info = type.GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (info != null) return info;
-			}
-			return null;
+			if (lifecycle.TryGetValue ((type, method), out MethodInfo found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+				found = t.GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			return lifecycle [(type, method)] = found;
 		}
 
 		/// <summary>Runs a coroutine to its next yield and records what it waits on; an exception ends it.</summary>
@@ -112,7 +114,7 @@ namespace UnityEngine
 				if (coroutines.Contains (coroutine)) Step (coroutine);
 		}
 
-		private static IEnumerable<T> Live<T> () where T : Component
+		private static List<T> Live<T> () where T : Component
 		{
 			return objects.Where (o => !o.destroyed && o.activeInHierarchy)
 				.SelectMany (o => o.components.OfType<T> ()).ToList ();
@@ -129,7 +131,8 @@ namespace UnityEngine
 			}
 			FrameCount++;
 			Time.time += Time.deltaTime;
-			List<MonoBehaviour> behaviours = Live<MonoBehaviour> ().Where (b => b.enabled).ToList ();
+			List<MonoBehaviour> behaviours = Live<MonoBehaviour> ();
+			behaviours.RemoveAll (b => !b.enabled);
 			foreach (MonoBehaviour behaviour in behaviours.Where (b => !b.started)) {
 				behaviour.started = true;
 				Call (behaviour, "Start");
