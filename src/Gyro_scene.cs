@@ -82,9 +82,7 @@ public class Gyro_scene : MonoBehaviour {
 			Text.text += "\nFuerza maxima: " + max_param;
 			
 	
-			// Not scaled by Time.deltaTime, so the spin speed here depends on how often OnGUI
-			// runs.
-			transform.Rotate(new Vector3(0, 25*(gyro.getRotation()), 0));
+			transform.Rotate(new Vector3(0, 25*(gyro.getRotation())*Time.deltaTime, 0));
 		}
 		
 		if (gyro.support_compass && gyro.getMode().Equals(gyro_mode.COMPASS)) {				

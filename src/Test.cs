@@ -103,6 +103,7 @@ public class Test : MonoBehaviour {
 			doll.stop();
 		}
 		
+		index = 0;
 		this.doll = Dolls[0];
 		this.doll.show();
 	

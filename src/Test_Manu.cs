@@ -23,7 +23,7 @@ public class Test_Manu : MonoBehaviour {
 		// Enumerating a Transform yields only its direct children, so only top-level dolls are
 		// collected.
 		foreach (Transform a in GameObject.Find ("Characters").GetComponentInChildren<Transform>()) {
-			 Dict_Dolls.Add(a.gameObject.name, a.gameObject);
+			 Dict_Dolls[a.gameObject.name] = a.gameObject;
 			 // Every doll starts hidden and stopped; only Dolls[0] is shown afterwards.
 			 hide(a.gameObject); 
 			 a.gameObject.animation.Stop();
@@ -52,7 +52,7 @@ public class Test_Manu : MonoBehaviour {
 	
 	private void show(GameObject obj) { 
 		foreach (Renderer render in obj.GetComponentsInChildren<Renderer>()) {
-			render.castShadows = false;
+			render.castShadows = true;
 			render.enabled = true;
 		}
 	}

@@ -38,6 +38,7 @@ public class planePut : MonoBehaviour
 		this.transform.rotation = camera_obj.transform.rotation;
 		this.transform.Rotate (-Vector3.right * X_rotation);
 		this.transform.Rotate (-Vector3.up * Y_rotation);
+		this.transform.Rotate (-Vector3.forward * Z_rotation);
 		
 		scale ();
 	}
