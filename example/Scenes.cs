@@ -19,7 +19,7 @@ public static class Scenes
 			?? Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "SpinIt");
 		SystemInfo.supportsGyroscope = sensors.Contains ("gyroscope");
 		SystemInfo.supportsAccelerometer = sensors.Contains ("accelerometer");
-		Input.compass.enabled = sensors.Contains ("compass");
+		Input.compass.present = sensors.Contains ("compass");
 		switch (scene) {
 		case "main":
 			MainScene ();

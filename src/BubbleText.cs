@@ -63,7 +63,7 @@ public class BubbleText : MonoBehaviour {
 	
 	/// <summary>
 	/// Wraps at line_letters (20) by word: "aaaa bbbbbbbbbbbbbbbbbb" gives two lines, max_letters
-	/// 5. A word longer than 20 stays on one line unbroken.
+	/// 19, the longest line counting a space after each word. A word longer than 20 stays on one line unbroken.
 	/// </summary>
 	public void actualizeText(string text)
 	{
@@ -101,6 +101,7 @@ public class BubbleText : MonoBehaviour {
 				textMesh_2.text += word + " ";
 			}
 		}
+		if(letters > max_letters) max_letters = letters;
 
 		StartCoroutine(setPosition(this.pos_x, this.pos_y));
 	}

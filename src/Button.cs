@@ -122,7 +122,7 @@ public class Button : PrilalioGUI{
 			//Controlamos que sea un boton pulsado
 			if(!btn_pressed && _drawState == DRAW_STATE.VISIBLE)
 			{
-				myFunction(); //Llamamos a una funcion
+				if(myFunction != null) myFunction(); //Llamamos a una funcion
 				btn_pressed = true;
 			}
 			GUI.color = normalColor; //restauramos color a blanco

@@ -124,7 +124,17 @@ public class Character : MonoBehaviour {
 		}
 		else
 		{
-			this.bubbleText = new GameObject("BubbleText").AddComponent<BubbleText>();
+			// Sin burbuja en la escena: la creamos con los dos textos y la animacion que BubbleText usa
+			GameObject bubble = new GameObject("BubbleText");
+			foreach(string line in new string[]{"BubbleText_1", "BubbleText_2"})
+			{
+				GameObject text = new GameObject(line);
+				text.transform.parent = bubble.transform;
+				text.AddComponent<MeshRenderer>();
+				text.AddComponent<TextMesh>();
+			}
+			bubble.AddComponent<Animation>();
+			this.bubbleText = bubble.AddComponent<BubbleText>();
 		}
 
 		// Añadimos a la lista de materiales los materiales de los renderers

@@ -71,7 +71,6 @@ public class DebugButton : PrilalioGUI
 		// DrawDebugButton class can make all the buttons work.
 		DBttn_list.Add (this);
 		
-		// Every button should be given a callback, because draw invokes it without a null check.
 		myFunction = function;
 	}
 
@@ -109,7 +108,8 @@ public class DebugButton : PrilalioGUI
 			if (!btn_pressed) {
 				// Clicks during a fade are ignored, so a button only acts once fully opaque.
 				if (_drawState == DRAW_STATE.VISIBLE) {
-					myFunction ();
+					if (myFunction != null)
+						myFunction ();
 					btn_pressed = true;
 				}
 			}

@@ -47,8 +47,8 @@ public class GyroSpin : MonoBehaviour {
 			// 350 to 10 gives 20, 10 to 350 gives -20.
 			pre_rotation = (pos_magnet - pre_magnet < 0) ? (pos_magnet - pre_magnet) + 360 : (pos_magnet - pre_magnet);
 			pre_rotation = (pre_rotation < 180 ? pre_rotation : -1f * (360 - pre_rotation));
-			// Unlike Update, this divides by the frame time, so the value scales with frame rate.
-			rotation = pre_rotation / Time.deltaTime;
+			// The same smoothed step as Update's compass case.
+			rotation = pre_rotation * 0.1f - rotation * 0.9f;
 			angle += rotation;
 			// The sign is flipped after adding to angle, so angle and rotation use opposite
 			// senses.
@@ -139,6 +139,8 @@ public class GyroSpin : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if (UnityEngine.SystemInfo.supportsGyroscope) { support_gyroscope = true; }
+		// The compass is off until enabled; it stays off on a device that has none.
+		Input.compass.enabled = true;
 		if (Input.compass.enabled) { support_compass = true; }
 		if (UnityEngine.SystemInfo.supportsAccelerometer) { support_accelerometer = true; }
 		findBestMode();

@@ -93,6 +93,22 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void AButtonMadeWithoutACallbackTakesAClick ()
+	{
+		Fresh ();
+		Button button = new Button ();
+		button.setNewButtonTextures ("GUI/General/btn_next_def", "GUI/General/btn_next_active");
+		Drawer drawer = Make<Drawer> ("Button");
+		drawer.element = button;
+		drawer.fade = FADE.NONE_IN;
+		Host.Frame ();
+		Rect rect = Host.GuiCalls.Single ().rect;
+		Host.Output.Clear ();
+		Host.Click (rect.x + 1, rect.y + 1);
+		Assert.DoesNotContain (Host.Output, line => line.StartsWith ("Error"));
+	}
+
+	[Fact]
 	public void PreferencesFollowAnExponentialVolumeCurveAndABrokenFileGivesTheDefaults ()
 	{
 		Play.Load ("main");
@@ -118,10 +134,23 @@ public class RuleTests
 		BubbleText bubble = GameObject.Find ("BubbleText").GetComponent<BubbleText> ();
 		bubble.actualizeText ("aaaa bbbbbbbbbbbbbbbbbb");
 		Assert.Equal (2, bubble.lines);
-		Assert.Equal (5, bubble.max_letters);
+		Assert.Equal (19, bubble.max_letters);
 		Assert.Equal ("aaaa \nbbbbbbbbbbbbbbbbbb ", GameObject.Find ("BubbleText/BubbleText_2").GetComponent<TextMesh> ().text);
 		bubble.actualizeText ("abcdefghijklmnopqrstuvwxyz");
 		Assert.Equal ("\nabcdefghijklmnopqrstuvwxyz ", GameObject.Find ("BubbleText/BubbleText_1").GetComponent<TextMesh> ().text);
+	}
+
+	[Fact]
+	public void ACharacterInASceneWithoutABubbleMakesOneThatShowsItsText ()
+	{
+		Fresh ();
+		Character character = new GameObject ("Character").AddComponent<Character> ();
+		character.Name = "Character";
+		Host.Frame ();
+		character.playText ("Hello there");
+		Host.Frame ();
+		Assert.Equal ("Hello there ", GameObject.Find ("BubbleText/BubbleText_2").GetComponent<TextMesh> ().text);
+		Assert.DoesNotContain (Host.Output, line => line.StartsWith ("Error"));
 	}
 
 	[Fact]
@@ -188,7 +217,7 @@ public class RuleTests
 	{
 		Fresh ();
 		SystemInfo.supportsGyroscope = gyroscope;
-		Input.compass.enabled = compass;
+		Input.compass.present = compass;
 		SystemInfo.supportsAccelerometer = accelerometer;
 		GyroSpin spin = Make<GyroSpin> ("GyroSpin");
 		Assert.Equal (best, spin.getMode ());
@@ -228,7 +257,7 @@ public class RuleTests
 	public void CompassFoldsTheHeadingChangeAndTheAccelerometerFollowsALogCurve ()
 	{
 		Fresh ();
-		Input.compass.enabled = true;
+		Input.compass.present = true;
 		SystemInfo.supportsAccelerometer = true;
 		GyroSpin spin = Make<GyroSpin> ("GyroSpin");
 		Input.compass.magneticHeading = 350;
@@ -237,6 +266,10 @@ public class RuleTests
 		Input.compass.magneticHeading = 10;
 		Host.Frame ();
 		Assert.Equal (0.1f, spin.angle, 3);
+		spin.active = true;
+		Input.compass.magneticHeading = 11;
+		spin.Activate (true);
+		Assert.Equal (1.19f, spin.angle, 3);
 
 		spin.setMode (gyro_mode.ACCELEROMETER);
 		Input.acceleration = new Vector3 (0.6f, 0.8f, 0);

@@ -52,8 +52,14 @@ namespace UnityEngine
 
 	public class Compass
 	{
-		public bool enabled { get; set; }
-		public float magneticHeading { get; set; }
+		private bool on;
+		private float heading;
+
+		/// <summary>Set by the host: whether the device has a compass. Enabling an absent one leaves it off.</summary>
+		public bool present;
+		public bool enabled { get { return on; } set { on = value && present; } }
+		/// <summary>Set by the host; reads 0 while the compass is off.</summary>
+		public float magneticHeading { get { return on ? heading : 0; } set { heading = value; } }
 	}
 
 	public static class Input
