@@ -165,7 +165,7 @@ public class BubbleText : MonoBehaviour {
 	
 	public IEnumerator setPosition(float x, float y)
 	{
-		// Cambia la posiciÃ³n del texto
+		// Cambia la posición del texto
 		transform.position = new Vector3(x * camera_size * ((float) Screen.width / (float) Screen.height),
 		                                 y * camera_size, 1.0f);
 		yield break;

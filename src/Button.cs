@@ -30,13 +30,13 @@ public class Button : PrilalioGUI{
 		//Ajustamos la escala
 		_screenDensity = screenDensity / 100;
 		
-		//Ajustamos la posiciï¿½n en densidades
+		//Ajustamos la posición en densidades
 		_densityPos = pos;
 		
-		//Definimos la alineaciï¿½n en la pantalla
+		//Definimos la alineación en la pantalla
 		_align = align;
 		
-		//Definimos como ajustar a la resoluciï¿½n
+		//Definimos como ajustar a la resolución
 		_fit = fit;
 		
 		//definimos el fade de entrada
@@ -54,7 +54,7 @@ public class Button : PrilalioGUI{
 		myFunction = function;
 	}
 	
-	//Constructor mï¿½nimo (hace relleno de texturas vacï¿½as)
+	//Constructor mínimo (hace relleno de texturas vacías)
 	public Button():base()
 	{
 		_type = null;
@@ -103,7 +103,7 @@ public class Button : PrilalioGUI{
 	{
 		base.releaseTextures ();
 		
-		//Liberamos el resto de texturas del botï¿½n
+		//Liberamos el resto de texturas del botón
 		if(_imgActive != null)
 		{
 			Resources.UnloadAsset(_imgActive);

@@ -26,13 +26,13 @@ public class DButton : PrilalioGUI{
 		_screenDensityWidth = screenDensityWidth / 100;
 		
 		
-		//Ajustamos la posiciï¿½n en densidades
+		//Ajustamos la posición en densidades
 		_densityPos = pos;
 		
-		//Definimos la alineaciï¿½n en la pantalla
+		//Definimos la alineación en la pantalla
 		_align = align;
 		
-		//Definimos como ajustar a la resoluciï¿½n
+		//Definimos como ajustar a la resolución
 		_fit = FIT.Width;
 		
 		//definimos el fade de entrada
@@ -46,7 +46,7 @@ public class DButton : PrilalioGUI{
 		myFunction = function;
 	}
 	
-	//Constructor mï¿½nimo (hace relleno de texturas vacï¿½as)
+	//Constructor mínimo (hace relleno de texturas vacías)
 	public DButton():base()
 	{
 		_type = null;

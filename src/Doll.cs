@@ -179,13 +179,13 @@ public class Doll : Character {
 				}
 				catch(Exception Err)
 				{
-					Debug.LogError ("Error Doll.createMonoResponse() de la frase " + key +" de la muÃ±eca " + this.Name + ": " + Err.Message);
+					Debug.LogError ("Error Doll.createMonoResponse() de la frase " + key +" de la muñeca " + this.Name + ": " + Err.Message);
 				}
 			}
 		}
 		catch(Exception Err)
 		{
-			Debug.LogError ("Error en 'gameLogic.getDollPhrases()' para la muÃ±eca " + this.Name + ": " + Err.Message);
+			Debug.LogError ("Error en 'gameLogic.getDollPhrases()' para la muñeca " + this.Name + ": " + Err.Message);
 		}
 	}
 
@@ -254,10 +254,10 @@ public class Doll : Character {
 		this.return_Prize = false;
 		this.gameLogic.jumpStartMenu();
 	}
-	// Metodo para liberar los materiales de la muÃ±eca
+	// Metodo para liberar los materiales de la muñeca
 	private void free()
 	{
-		// Todos los materiales de la muÃ±eca los elimina la memoria
+		// Todos los materiales de la muñeca los elimina la memoria
 		foreach(Material mat in this._Materials)
 		{
 			this.manager.freeMaterial(mat);

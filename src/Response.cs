@@ -40,7 +40,7 @@ public class Response : MonoBehaviour {
 	{
 		// A fresh list per define keeps a reload from doubling the phrases.
 		this._a_Phrase = new ArrayList();
-		this.Owner = Owner;//Agregamos el dueÃ±o del script
+		this.Owner = Owner;//Agregamos el dueño del script
 		this.name = new string(name.ToCharArray());
 		this.Phrases = Phrases;
 		this.a_Phrases = Phrases;
