@@ -91,18 +91,18 @@ public class Doll : Character {
 		if(GameObject.Find("Characters/"+Name+"/Responses/"+key_response) == null)
 		{
 			// Creamos el gameObject simple
-			Response Response = new GameObject(key_response).gameObject.AddComponent("Response") as Response;
-			Response.defineResponse(this, key_response, Phrases);
+			Response response = new GameObject(key_response).gameObject.AddComponent("Response") as Response;
+			response.defineResponse(this, key_response, Phrases);
 			
 			// Agregamos la respuesta al diccionario
-			Dict_Response.Add(key_response, Response);
+			Dict_Response.Add(key_response, response);
 		}
 		else
 		{
 			// comprobamos el contenido del gameObject, si tiene pasos carga  los
-			Response Response = GameObject.Find("Characters/"+Name+"/Responses/"+key_response).GetComponent<Response>();
+			Response response = GameObject.Find("Characters/"+Name+"/Responses/"+key_response).GetComponent<Response>();
 			// Recargamos la respuesta
-			Response.defineResponse(this, key_response, Phrases);
+			response.defineResponse(this, key_response, Phrases);
 		}
 
 		int index = 0;

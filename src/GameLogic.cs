@@ -43,18 +43,18 @@ public class GameLogic : MonoBehaviour
 
         // Reuses an existing Preferences object if one is already in the scene, otherwise creates
         // one, so only one settings holder is in use.
-        GameObject gyro = GameObject.Find("Preferences");
-        if(gyro == null){
+        GameObject prefs = GameObject.Find("Preferences");
+        if(prefs == null){
             Prefs = new GameObject("Preferences").gameObject.AddComponent<Preferences>();
         }else{
-            Prefs = gyro.GetComponent<Preferences>();    
+            Prefs = prefs.GetComponent<Preferences>();    
         }
 
-        GameObject prefs = GameObject.Find("GyroSpin");
-        if(prefs == null){
+        GameObject gyro = GameObject.Find("GyroSpin");
+        if(gyro == null){
             Gyro = new GameObject("GyroSpin").gameObject.AddComponent<GyroSpin>();
         }else{
-           Gyro = prefs.GetComponent<GyroSpin>();
+           Gyro = gyro.GetComponent<GyroSpin>();
         }
         
         // Gyro motion drives the game: starting a spin calls startSpin, stopping it calls
@@ -231,9 +231,9 @@ public class GameLogic : MonoBehaviour
             createQueues();
         }
 
-        Response second = a_Truth[0] as Response;
+        Response first = a_Truth[0] as Response;
         a_Truth.RemoveAt(0);
-        return second;
+        return first;
     }
 
     public Response getDareResponse()
@@ -243,9 +243,9 @@ public class GameLogic : MonoBehaviour
             createQueues();
         }
 
-        Response second = a_Dare[0] as Response;
+        Response first = a_Dare[0] as Response;
         a_Dare.RemoveAt(0);
-        return second;
+        return first;
     }
     /// <summary>
     /// Fisher-Yates shuffle in place. Random.Range with ints excludes the top, so v + 1 lets r

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class GyroSpin : MonoBehaviour {
 
-	public delegate void _delegate();
+	public delegate void spinDelegate();
 
 	public bool support_gyroscope = false;
 	public bool support_accelerometer = false;
@@ -11,8 +11,8 @@ public class GyroSpin : MonoBehaviour {
 
 	public bool active = false;
 
-	private _delegate startFunc;
-	private _delegate endFunc;
+	private spinDelegate startFunc;
+	private spinDelegate endFunc;
 
 	// public variables
 	public gyro_mode mode = gyro_mode.ACCELEROMETER;
@@ -67,7 +67,7 @@ public class GyroSpin : MonoBehaviour {
 		played = false;
 	}
 
-	public void setFunction(_delegate funcStart, _delegate funcEnd = null) {
+	public void setFunction(spinDelegate funcStart, spinDelegate funcEnd = null) {
 		startFunc = funcStart;
 		endFunc = funcEnd;
 	}

@@ -89,19 +89,19 @@ public class Preferences : MonoBehaviour {
 	}
 
 	private void readPreferences () {
-		StreamReader slots = null;
+		StreamReader reader = null;
 		try {
 			// A missing or unreadable file falls to the catch, which writes defaults and saves
 			// them.
-			using (slots = new StreamReader(Application.persistentDataPath + "/preferences.xml")) {
+			using (reader = new StreamReader(Application.persistentDataPath + "/preferences.xml")) {
 				XmlDocument xmldoc = new XmlDocument();
 				// No resolver, so external entities and DTDs are not fetched.
 				xmldoc.XmlResolver = null;
-				xmldoc.Load(slots);
+				xmldoc.Load(reader);
 				XmlNodeList userPreferences = xmldoc.GetElementsByTagName("PREFERENCES");
 				// Expects a PREFERENCES element; none makes the index throw and defaults apply.
-				XmlNodeList preperencesList = userPreferences[0].ChildNodes;
-				foreach (XmlNode pref in preperencesList) {
+				XmlNodeList preferencesList = userPreferences[0].ChildNodes;
+				foreach (XmlNode pref in preferencesList) {
 					if (pref.Name == "LANGUAGE") {
 						setLanguage(pref.InnerText);
 					}
@@ -121,14 +121,14 @@ public class Preferences : MonoBehaviour {
 			setMusicVolume(1f);
 			savePreferences();
 		}
-		if (slots != null) {
-			slots.Close();
+		if (reader != null) {
+			reader.Close();
 		}
 	}
 
 	public void savePreferences () {
-		using (StreamWriter swiki = new StreamWriter(Application.persistentDataPath + "/preferences.xml", false, System.Text.Encoding.UTF8)) {
-			swiki.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" ?>\n" 
+		using (StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/preferences.xml", false, System.Text.Encoding.UTF8)) {
+			writer.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" ?>\n" 
 				+ "<PREFERENCES>\n" 
 				+ "\t<LANGUAGE>"+getLanguage()+"</LANGUAGE>\n"
 				+ "\t<VOLUME>"+getVolume(true)+"</VOLUME>\n"
@@ -156,9 +156,9 @@ public class Preferences : MonoBehaviour {
 			leaf = xmldoc.GetElementsByTagName(getLanguage());
 			languages = new Dictionary<string, string>();
 
-			foreach (XmlNode preperencesLangs in languages_xml) {
+			foreach (XmlNode languageNode in languages_xml) {
 				// Each language entry keeps the text of its first attribute.
-				languages.Add(preperencesLangs.Name, preperencesLangs.Attributes[0].InnerText);
+				languages.Add(languageNode.Name, languageNode.Attributes[0].InnerText);
 			}
 
 			foreach (XmlNode doll in leaf[0].ChildNodes) {

@@ -404,7 +404,7 @@ public class SpinItGameGUI : GUIbasics {
 		                           ALIGNMENT.BOTTOM_LEFT,
 		                           FIT.Width,
 		         				   3,5,
-		         				   cardsCollecteds);
+		         				   cardsCollected);
 		
 		btn_no = new Button(getGUIPath()+"POP_UP/btn_NO_def",
 		                    getGUIPath()+"POP_UP/btn_NO_active",
@@ -760,7 +760,7 @@ public class SpinItGameGUI : GUIbasics {
 	/// Confirming the cards popup moves on to the closing symbol choice and hides the current doll
 	/// behind that screen.
 	/// </summary>
-	private void cardsCollecteds() {
+	private void cardsCollected() {
 		setNewState(State.FINAL_CHOICE);
 		white_flash.resetShots(1);
 		_gameLogic.hideCurrentDoll();
