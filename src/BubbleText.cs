@@ -160,13 +160,13 @@ public class BubbleText : MonoBehaviour {
 		{		
 			yield return new WaitForEndOfFrame();
 		}
-		if(bubble_state.Equals(state.HIDING)) animation.animation.Play("popOut");
+		if(bubble_state.Equals(state.HIDING)) animation.Play("popOut");
 	}
 	
 	public IEnumerator setPosition(float x, float y)
 	{
 		// Cambia la posición del texto
-		transform.position = new Vector3(x * camera_size * ((float) Screen.width / (float) Screen.height),
+		transform.position = new Vector3(x * camera_size * ((float) Screen.width / Screen.height),
 		                                 y * camera_size, 1.0f);
 		yield break;
 	}

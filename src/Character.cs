@@ -92,7 +92,7 @@ public class Character : MonoBehaviour {
 		}
 
 		// Nodes without clips are disabled and never driven by the phrase logic.
-		foreach(Animation node in base.gameObject.GetComponentsInChildren<Animation>())
+		foreach(Animation node in gameObject.GetComponentsInChildren<Animation>())
 		{
 			if(node.GetClipCount() > 0)
 			{
@@ -102,7 +102,7 @@ public class Character : MonoBehaviour {
 				node.enabled = false;
 		}
 
-		foreach(Renderer node in base.gameObject.GetComponentsInChildren<Renderer>())
+		foreach(Renderer node in gameObject.GetComponentsInChildren<Renderer>())
 		{
 			this._RendererNodes.Add(node);
 			node.castShadows = false;
@@ -111,7 +111,7 @@ public class Character : MonoBehaviour {
 		}
 		if (this.Name.CompareTo(string.Empty) == 0)
 		{
-			this.Name = base.name;
+			this.Name = name;
 		}
 	
 		// creamos el diccionario
@@ -166,7 +166,7 @@ public class Character : MonoBehaviour {
 					_idle = false;
 					if(a_Phrase.Count > 0)
 					{
-						Current_Phrase = a_Phrase.Dequeue() as Phrase;
+						Current_Phrase = a_Phrase.Dequeue();
 						Current_Phrase.play ();
 					}
 				}
@@ -435,10 +435,9 @@ public class Character : MonoBehaviour {
 		StartCoroutine(this.bubbleText.hide());
 	}
 
-	public System.Collections.Generic.ICollection<Material> getMaterials()
+	public ICollection<Material> getMaterials()
 	{
 		// Copies the materials into an array; edits to it do not change the character's list.
-		ICollection<Material> materials = this._Materials.ToArray(typeof(Material)) as Material[];
-		return materials;
+		return this._Materials.ToArray(typeof(Material)) as Material[];
 	}
 }

@@ -45,7 +45,7 @@ public class Doll : Character {
 		}
 
 		// Primero eliminamos las frases del personaje
-		foreach(Phrase phr in base.gameObject.GetComponentsInChildren<Phrase>())
+		foreach(Phrase phr in gameObject.GetComponentsInChildren<Phrase>())
 		{
 			foreach(string key in keys_phrases)
 			{
@@ -64,24 +64,24 @@ public class Doll : Character {
 		for (int i = 0; i < Phrases.Length; i++) 
 		{
 			// Creamos el gameObject simple
-			Phrases[i] = new GameObject(keys_phrases[i]).gameObject.AddComponent("Phrase") as Phrase;
+			Phrases[i] = new GameObject(keys_phrases[i]).AddComponent("Phrase") as Phrase;
 			// Definimos la frase y agregamos su retraso
 			if(keys_delays != null)
 			{
 				Phrases[i].definePhrase(this, keys_phrases[i],
-				                        null, this.gameLogic.getDollText(base.name, keys_phrases[i]), 
+				                        null, this.gameLogic.getDollText(name, keys_phrases[i]), 
 				                        keys_delays[i], 0);
 			}
 			else
 			{
 				Phrases[i].definePhrase(this, keys_phrases[i],
-				                        null, this.gameLogic.getDollText(base.name, keys_phrases[i]), 
+				                        null, this.gameLogic.getDollText(name, keys_phrases[i]), 
 				                        0.0f, 0);
 			}
 		}
 
 		// Agregamos cada una de las frases al folder respectivo
-		foreach(Phrase phrase in Phrases) (phrase as Phrase).transform.parent = folder.transform;
+		foreach(Phrase phrase in Phrases) phrase.transform.parent = folder.transform;
 	
 	
 		/////////////////////////////////////////////////
@@ -91,7 +91,7 @@ public class Doll : Character {
 		if(GameObject.Find("Characters/"+Name+"/Responses/"+key_response) == null)
 		{
 			// Creamos el gameObject simple
-			Response response = new GameObject(key_response).gameObject.AddComponent("Response") as Response;
+			Response response = new GameObject(key_response).AddComponent("Response") as Response;
 			response.defineResponse(this, key_response, Phrases);
 			
 			// Agregamos la respuesta al diccionario
@@ -135,8 +135,7 @@ public class Doll : Character {
 
 	public ICollection<Response> getResponses()
 	{
-		ICollection<Response> res = this.Responses;
-		return res;
+		return this.Responses;
 	}
 
 	public Response getResponse(string key)

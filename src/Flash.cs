@@ -108,7 +108,6 @@ public class Flash : PrilalioGUI
 	public void resetShots (int newNumberOfShots)
 	{
 		_numberOfShots = newNumberOfShots;
-		return;
 	}
 	
 	/// <summary>

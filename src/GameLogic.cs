@@ -45,14 +45,14 @@ public class GameLogic : MonoBehaviour
         // one, so only one settings holder is in use.
         GameObject prefs = GameObject.Find("Preferences");
         if(prefs == null){
-            Prefs = new GameObject("Preferences").gameObject.AddComponent<Preferences>();
+            Prefs = new GameObject("Preferences").AddComponent<Preferences>();
         }else{
             Prefs = prefs.GetComponent<Preferences>();    
         }
 
         GameObject gyro = GameObject.Find("GyroSpin");
         if(gyro == null){
-            Gyro = new GameObject("GyroSpin").gameObject.AddComponent<GyroSpin>();
+            Gyro = new GameObject("GyroSpin").AddComponent<GyroSpin>();
         }else{
            Gyro = gyro.GetComponent<GyroSpin>();
         }

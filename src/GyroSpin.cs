@@ -138,11 +138,11 @@ public class GyroSpin : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if (UnityEngine.SystemInfo.supportsGyroscope) { support_gyroscope = true; }
+		if (SystemInfo.supportsGyroscope) { support_gyroscope = true; }
 		// The compass is off until enabled; it stays off on a device that has none.
 		Input.compass.enabled = true;
 		if (Input.compass.enabled) { support_compass = true; }
-		if (UnityEngine.SystemInfo.supportsAccelerometer) { support_accelerometer = true; }
+		if (SystemInfo.supportsAccelerometer) { support_accelerometer = true; }
 		findBestMode();
 	}
 
@@ -182,7 +182,7 @@ public class GyroSpin : MonoBehaviour {
 		case gyro_mode.ACCELEROMETER:
 			// Tilt magnitude on a log scale: 10*ln(0.6+m), so m below 0.4 is negative and clamped
 			// to zero; m=1 gives about 4.7.
-			rotation = (10f * Mathf.Log(0.6f + Mathf.Sqrt((Mathf.Pow(Input.acceleration.x,2) + Mathf.Pow(Input.acceleration.y,2))) ) );
+			rotation = 10f * Mathf.Log(0.6f + Mathf.Sqrt(Mathf.Pow(Input.acceleration.x,2) + Mathf.Pow(Input.acceleration.y,2)));
 			if (rotation < 0) { rotation = 0; }
 			break;
 

@@ -82,7 +82,7 @@ public class Gyro_scene : MonoBehaviour {
 			Text.text += "\nFuerza maxima: " + max_param;
 			
 	
-			transform.Rotate(new Vector3(0, 25*(gyro.getRotation())*Time.deltaTime, 0));
+			transform.Rotate(new Vector3(0, 25*gyro.getRotation()*Time.deltaTime, 0));
 		}
 		
 		if (gyro.support_compass && gyro.getMode().Equals(gyro_mode.COMPASS)) {				

@@ -44,7 +44,7 @@ public class Preferences : MonoBehaviour {
 		} else {
 			// Maps 0..1 onto an exponential curve: 0 gives 0, 1 gives 1, 0.5 gives about 0.18;
 			// weighted=true returns the raw stored value.
-			return (Mathf.Exp((3)*_volume) - 1)/(Mathf.Exp(3) - 1);
+			return (Mathf.Exp(3*_volume) - 1)/(Mathf.Exp(3) - 1);
 		}
 	}
 
@@ -57,7 +57,7 @@ public class Preferences : MonoBehaviour {
 		if (weighted) {
 			return _music_volume;
 		} else {
-			return (Mathf.Exp((3)*_music_volume) - 1)/(Mathf.Exp(3) - 1);
+			return (Mathf.Exp(3*_music_volume) - 1)/(Mathf.Exp(3) - 1);
 		}
 	}
 

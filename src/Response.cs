@@ -41,7 +41,7 @@ public class Response : MonoBehaviour {
 		// A fresh list per define keeps a reload from doubling the phrases.
 		this._a_Phrase = new ArrayList();
 		this.Owner = Owner;//Agregamos el dueño del script
-		this.name = new string(name.ToCharArray());
+		this.name = name;
 		this.Phrases = Phrases;
 		this.a_Phrases = Phrases;
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 /// <summary>
 /// planePut puts the plane and scales it so it always fits the FOV of the camera
 /// It needs <c>camera_obj</c> to get the FOV
@@ -24,7 +23,6 @@ public class planePut : MonoBehaviour
 	private void putInFront ()
 	{
 		
-		Vector3 camera_angle = camera_obj.transform.eulerAngles;
 		Quaternion new_angle = camera_obj.transform.rotation;
 		Vector3 new_position = new Vector3 (0, 0, 1);
 		
@@ -51,11 +49,11 @@ public class planePut : MonoBehaviour
 	private void scale ()
 	{
 		// The half-FOV tangent times Distance gives the half-height visible at that depth;
-		// 0.017453292 converts degrees to radians. At 60° and 50 units that is 28.87, then /5,
+		// Mathf.Deg2Rad converts degrees to radians. At 60° and 50 units that is 28.87, then /5,
 		// divided by orthographicSize, times adjust_factor.
-		float scale = (Distance * Mathf.Tan (camera_obj.fieldOfView * 0.017453292f / 2) / 5 / camera_obj.orthographicSize) * adjust_factor;
+		float scale = (Distance * Mathf.Tan (camera_obj.fieldOfView * Mathf.Deg2Rad / 2) / 5 / camera_obj.orthographicSize) * adjust_factor;
 		// The width follows the texture aspect: 1024/768 makes x 1.333 times z.
-		float scale_x = scale * (Convert.ToSingle (tex_width) / (Convert.ToSingle (tex_height)));
+		float scale_x = scale * ((float)tex_width / tex_height);
 		// Y is 0 because a plane lies in its local XZ.
 		this.transform.localScale = new Vector3 (scale_x, 0, scale);
 	}
