@@ -46,7 +46,6 @@ namespace UnityEngine
 			AddComponent<Transform> ();
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return GetComponent<Transform> (); } }
 		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 		public Renderer renderer { get { return GetComponent<Renderer> (); } }
